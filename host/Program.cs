@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    private static readonly Dictionary<string, (GameObject button, Action action)> buttons = new Dictionary<string, (GameObject, Action)>();
+    private static readonly Dictionary<string, (GameObject button, Action action)> buttons = new();
 
     public static void Main()
     {
@@ -22,14 +22,7 @@ public static class Program
         string line;
         while (!Engine.quit && (line = Console.ReadLine()) != null)
         {
-            try
-            {
-                Command(line.Trim());
-            }
-            catch (Exception exception) when (exception is FormatException || exception is IndexOutOfRangeException)
-            {
-                Console.WriteLine("cannot read: " + line);
-            }
+            Command(line.Trim());
         }
     }
 
@@ -40,13 +33,13 @@ public static class Program
         switch (words[0])
         {
             case "press":
-                Input.Hold(rest);
-                Engine.Frame();
-                Input.Release(rest);
-                break;
             case "hold":
                 Input.Hold(rest);
                 Engine.Frame();
+                if (words[0] == "press")
+                {
+                    Input.Release(rest);
+                }
                 break;
             case "release":
                 Input.Release(rest);
@@ -77,7 +70,7 @@ public static class Program
 
     private static void Click(string _label)
     {
-        if (buttons.TryGetValue(_label, out var button) && button.button && button.button.activeInHierarchy)
+        if (buttons.TryGetValue(_label, out var button) && button.button.activeInHierarchy)
         {
             Engine.Try(button.action);
             Engine.Frame();
@@ -91,24 +84,10 @@ public static class Program
     private static string Show(string _name)
     {
         var found = Engine.Objects.Where(o => o.name == _name).OrderBy(o => !o.activeInHierarchy).FirstOrDefault();
-        if (found is null)
-        {
-            return "no object " + _name;
-        }
-        var line = $"{_name} {(found.activeInHierarchy ? "active" : "inactive")} at {found.transform.position} facing {found.transform.forward}";
-        if (found.GetComponent<Slider>() is Slider slider)
-        {
-            line += $" value {slider.value:0.00}";
-        }
-        if (found.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI text)
-        {
-            line += $" text {text.text}";
-        }
-        if (found.GetComponent<AudioSource>() is AudioSource source)
-        {
-            line += $" volume {source.volume:0.00}";
-        }
-        return line;
+        return found is null ? "no object " + _name : $"{_name} {(found.activeInHierarchy ? "active" : "inactive")} at {found.transform.position} facing {found.transform.forward}"
+            + (found.GetComponent<Slider>() is Slider slider ? $" value {slider.value:0.00}" : "")
+            + (found.GetComponent<TextMeshProUGUI>() is TextMeshProUGUI text ? " text " + text.text : "")
+            + (found.GetComponent<AudioSource>() is AudioSource source ? $" volume {source.volume:0.00}" : "");
     }
 
     private static GameObject Make(string _name, GameObject _parent = null, float _x = 0, float _y = 0, float _z = 0)
@@ -137,9 +116,7 @@ public static class Program
     private static void BuildMainMenu()
     {
         buttons.Clear();
-        var audio = Make("Audio Manager");
-        audio.AddComponent<AudioSource>();
-        Set(audio.AddComponent<AudioManager>(), "sounds", new Sound[0]);
+        Make("Audio Manager").AddComponent<AudioSource>().gameObject.AddComponent<AudioManager>();
         var menus = Make("Menus").AddComponent<Menus>();
         menus.mainmenu = Make("Main Menu", menus.gameObject);
         Button("Play", menus.mainmenu, menus.PlayGame);

@@ -1,64 +1,32 @@
-// Stand-in for the Unity engine (not Unity): camera, sound, slider and text, printed one line each.
-using UnityEngine;
+// Stand-in for the Unity engine (not Unity): camera and sound, printed one line each.
+namespace UnityEngine;
 
-namespace UnityEngine
+public class Camera : Behaviour
 {
-    public class Camera : Behaviour
-    {
-        // The ray leaves the camera along its forward, whatever the screen point.
-        public Ray ScreenPointToRay(Vector3 _position) => new Ray(transform.position, transform.forward);
-    }
-
-    // A named blank placeholder.
-    public class AudioClip : Object
-    {
-    }
-
-    public class AudioSource : Behaviour
-    {
-        public AudioClip clip;
-        public float volume = 1;
-
-        public void PlayOneShot(AudioClip _clip) => Engine.Print($"audio {name}: {_clip.name} at volume {volume}");
-        public void Play() => Say("play");
-        public void Pause() => Say("pause");
-        public void Stop() => Say("stop");
-
-        private void Say(string _what)
-        {
-            if (clip)
-            {
-                Engine.Print($"audio {name}: {_what} {clip.name}");
-            }
-        }
-    }
+    // The ray leaves the camera along its forward, whatever the screen point.
+    public Ray ScreenPointToRay(Vector3 _position) => new Ray(transform.position, transform.forward);
 }
 
-namespace UnityEngine.UI
+// A named blank placeholder.
+public class AudioClip : Object
 {
-    public class Slider : Behaviour
-    {
-        public float value;
-    }
 }
 
-namespace TMPro
+public class AudioSource : Behaviour
 {
-    public class TextMeshProUGUI : Behaviour
-    {
-        private string shown;
+    public AudioClip clip;
+    public float volume = 1;
 
-        public string text
+    public void PlayOneShot(AudioClip _clip) => Engine.Print($"audio {name}: {_clip.name} at volume {volume}");
+    public void Play() => Say("play");
+    public void Pause() => Say("pause");
+    public void Stop() => Say("stop");
+
+    private void Say(string _what)
+    {
+        if (clip)
         {
-            get => shown;
-            set
-            {
-                if (value != shown)
-                {
-                    Engine.Print($"text {name}: {value}");
-                }
-                shown = value;
-            }
+            Engine.Print($"audio {name}: {_what} {clip.name}");
         }
     }
 }
