@@ -24,9 +24,9 @@ public static class Engine
     // Destroys the old scene, builds the new one, wakes its active objects, then tells sceneLoaded.
     public static void Load(string _name)
     {
-        foreach (var old in objects.ToArray())
+        foreach (var root in objects.Where(o => o.transform.parent is null).ToArray())
         {
-            old.Kill();
+            root.Kill();
         }
         objects = new();
         scene = _name;
@@ -158,10 +158,11 @@ public static class Input
     public static bool GetKey(string _name) => held.Contains(_name);
     public static bool GetKeyDown(string _name) => down.Contains(_name);
     public static bool GetKeyDown(KeyCode _key) => GetKeyDown(_key.ToString().ToLowerInvariant());
-    public static bool GetButton(string _name) => GetKey(_name == "Jump" ? "space" : _name);
-    public static bool GetButtonDown(string _name) => GetKeyDown(_name == "Jump" ? "space" : _name);
+    public static bool GetButton(string _name) => GetKey(Key(_name));
+    public static bool GetButtonDown(string _name) => GetKeyDown(Key(_name));
     public static bool GetMouseButtonDown(int _button) => GetKeyDown("mouse " + _button);
     public static float GetAxisRaw(string _name) => GetAxis(_name);
+    private static string Key(string _button) => _button == "Jump" ? "space" : _button;
 
     public static float GetAxis(string _name) => _name switch
     {
