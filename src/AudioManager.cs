@@ -34,6 +34,10 @@ public class AudioManager : MonoBehaviour
         SceneManager.sceneLoaded += OnSceneLoaded;
     }
 
+    private void OnDisable() {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+    }
+
     /// <summary>
     /// Footstep muting is applied per scene load by setting each player's AudioSource volume, so it
     /// takes effect from the next scene loaded.
@@ -100,9 +104,9 @@ public class AudioManager : MonoBehaviour
         foreach (AudioSource audio in audios)
         {
         // The manager's source, which carries the round music, resumes only while time runs and
-        // the game has not ended; all other sources always resume.
+        // the game has not ended; all other paused sources always resume.
         if(audio != source || (Time.timeScale != 0) && GameManager.Manager.gameEnded == false) {
-            audio.Play();
+            audio.UnPause();
         }
         }
     }

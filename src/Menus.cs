@@ -37,10 +37,9 @@ public class Menus : MonoBehaviour {
     }
 
     public void GravityToggle() {
-        // Toggling restores a gravity of -1, not the scene's starting value, so the first enable
-        // after a disable changes physics strength.
+        // Toggling restores the engine's default gravity.
         if(Gravity == false) {
-            Physics.gravity = new Vector3(0, -1, 0); 
+            Physics.gravity = new Vector3(0, -9.81f, 0); 
             Gravity = true; 
         }
         else if(Gravity == true) {

@@ -113,7 +113,7 @@ public class Jobs
     public void SettingsMuteFootstepsAndSwitchGravity()
     {
         var output = Run("click Footsteps\nclick Gravity\nshow\nclick Gravity\nshow\nclick Gravity\n" + Round + "show Player 2\nmouse 0 -2\nwait 1\npress mouse 0\nwait 1\npress mouse 0\nwait 1\nshow Mug(Clone)\nhold a\nwait 0.5\n");
-        Has(output, "gravity (0.00, 0.00, 0.00)", "gravity (0.00, -1.00, 0.00)", "Player 2 inactive at (0.00, 0.50, -1.00) facing (0.00, 0.00, 1.00) volume 0.00");
+        Has(output, "gravity (0.00, 0.00, 0.00)", "gravity (0.00, -9.81, 0.00)", "Player 2 inactive at (0.00, 0.50, -1.00) facing (0.00, 0.00, 1.00) volume 0.00");
         Assert.Matches("audio Player 1: Footstep . at volume 0", output);
         Assert.DoesNotContain("at volume 1", output.Split("Slap")[0]);
         Assert.True(Shown(output, "Mug(Clone)")[0][1] > 0.5);

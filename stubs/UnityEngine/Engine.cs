@@ -100,7 +100,7 @@ public static class Engine
         }
     }
 
-    private static void Send(MonoBehaviour _target, string _method, object _argument = null)
+    internal static void Send(MonoBehaviour _target, string _method, object _argument = null)
     {
         var method = _target.GetType().GetMethod(_method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         if (method != null)

@@ -16,11 +16,38 @@ public class AudioSource : Behaviour
 {
     public AudioClip clip;
     public float volume = 1;
+    private bool playing;
+    private bool paused;
 
     public void PlayOneShot(AudioClip _clip) => Engine.Print($"audio {name}: {_clip.name} at volume {volume}");
-    public void Play() => Say("play");
-    public void Pause() => Say("pause");
-    public void Stop() => Say("stop");
+
+    public void Play()
+    {
+        playing = true;
+        paused = false;
+        Say("play");
+    }
+
+    public void Pause()
+    {
+        paused = playing;
+        Say("pause");
+    }
+
+    public void Stop()
+    {
+        playing = paused = false;
+        Say("stop");
+    }
+
+    // Plays again only a source that a Pause stopped mid-play.
+    public void UnPause()
+    {
+        if (paused)
+        {
+            Play();
+        }
+    }
 
     private void Say(string _what)
     {

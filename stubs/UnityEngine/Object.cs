@@ -106,6 +106,10 @@ public class GameObject : Object
     {
         foreach (var dead in Tree().ToArray())
         {
+            if (dead.activeInHierarchy)
+            {
+                dead.components.OfType<MonoBehaviour>().Where(b => b.enabled).ToList().ForEach(b => Engine.Send(b, "OnDisable"));
+            }
             dead.destroyed = true;
             dead.components.ForEach(c => c.destroyed = true);
             Engine.objects.Remove(dead);
