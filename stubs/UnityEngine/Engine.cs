@@ -73,7 +73,7 @@ public static class Engine
         return behaviours;
     }
 
-    private static bool Runs(MonoBehaviour _behaviour) => _behaviour && _behaviour.enabled && _behaviour.gameObject.activeInHierarchy;
+    internal static bool Runs(MonoBehaviour _behaviour) => _behaviour && _behaviour.enabled && _behaviour.gameObject.activeInHierarchy;
 
     // Awake (once) and OnEnable for each behaviour of an object that became active, children included.
     internal static void Activate(GameObject _object)

@@ -106,9 +106,9 @@ public class GameObject : Object
     {
         foreach (var dead in Tree().ToArray())
         {
-            if (dead.activeInHierarchy)
+            foreach (var behaviour in dead.components.OfType<MonoBehaviour>().Where(Engine.Runs).ToArray())
             {
-                dead.components.OfType<MonoBehaviour>().Where(b => b.enabled).ToList().ForEach(b => Engine.Send(b, "OnDisable"));
+                Engine.Send(behaviour, "OnDisable");
             }
             dead.destroyed = true;
             dead.components.ForEach(c => c.destroyed = true);
