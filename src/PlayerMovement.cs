@@ -31,11 +31,11 @@ public class PlayerMovement : MonoBehaviour
 
     private void Update()
     {
-        var velocityZ = new Vector3(Input.GetAxisRaw("Horizontal"), 0, Input.GetAxisRaw("Vertical"));
-        velocityZ = transform.TransformDirection(velocityZ).normalized;
+        var moveDirection = new Vector3(Input.GetAxisRaw("Horizontal"), 0, Input.GetAxisRaw("Vertical"));
+        moveDirection = transform.TransformDirection(moveDirection).normalized;
 
-        velocity.x = velocityZ.x * moveSpeed;
-        velocity.z = velocityZ.z * moveSpeed;
+        velocity.x = moveDirection.x * moveSpeed;
+        velocity.z = moveDirection.z * moveSpeed;
 
         // Ground check: a 0.2 sphere half a unit below the origin, ignored while rising so jumps
         // are not cut off.
